@@ -1,0 +1,30 @@
+using IXVALIN.Filters.Filter;
+using IXVALIN.Filters.Gui.Interfaces;
+using IXVALIN.Filters.Model;
+using IXVALIN.Filters.Operations;
+using S4.Plugin.UndoHistory;
+
+namespace IXVALIN.Filters.Controller
+{
+    internal class LowFrequencyFilterControllerFactory : ILowFrequencyFilterControllerFactory
+    {
+        private readonly IAvailableDisplayFilters _availableDisplayFilters;
+        private readonly IFilterViewFactory _filterViewFactory;
+        private readonly IChangeLowFrequencyFilterOperation _changeLowFrequencyFilterOperation;
+        private readonly IUndoHistory _undoHistory;
+
+        public LowFrequencyFilterControllerFactory(IAvailableDisplayFilters availableDisplayFilters, IFilterViewFactory filterViewFactory, IChangeLowFrequencyFilterOperation changeLowFrequencyFilterOperation, IUndoHistory undoHistory)
+        {
+            _availableDisplayFilters = availableDisplayFilters;
+            _filterViewFactory = filterViewFactory;
+            _changeLowFrequencyFilterOperation = changeLowFrequencyFilterOperation;
+            _undoHistory = undoHistory;
+        }
+
+        public ILowFrequencyFilterController Create(IFilter lowFrequencyFilterModel, IFilterSetType filterSetTypeModel)
+        {
+            return new LowFrequencyFilterController(_filterViewFactory, _availableDisplayFilters, lowFrequencyFilterModel, filterSetTypeModel,
+                _changeLowFrequencyFilterOperation, _undoHistory);
+        }
+    }
+}

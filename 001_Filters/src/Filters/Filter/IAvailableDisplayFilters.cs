@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace IXVALIN.Filters.Filter
+{
+    internal interface IAvailableDisplayFilters
+    {
+        IEnumerable<DisplayFilter> LowFrequencyFilters { get; }
+        IEnumerable<DisplayFilter> HighFrequencyFilters { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXVALIN.Filters.Filter
+{
+    internal interface IFilterConverter
+    {
+        FilterConverterResult ConvertFilterDisplayNameToDisplayFilter(string filterGllInternalName);
+        string ConvertRdnetDisplayNamesToGllInternalName(string lowFrequencyRdNet, string highFrequencyRdnet);
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXVALIN.Filters.Model
+{
+    public enum FilterSetTypes
+    {
+        Rdnet,
+        Local,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IXVALIN.Filters.Model
+{
+    internal interface IFilterSetType
+    {
+        FilterSetTypes Type { set; get; }
+        event Action TypeChanged;
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXVALIN.Filters.Operations
+{
+    internal interface IChangeLowFrequencyFilterOperation
+    {
+        void Execute(string newLowFrequencyRdnetDisplayName);
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXVALIN.Filters.Operations
+{
+    internal interface ILiftHighFrequencyFiltersOperation
+    {
+        void LiftDown();
+        void LiftUp();
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXVALIN.Filters.Operations
+{
+    internal interface ISetFilterOperation
+    {
+        void SetFilter(int boxIndex, string lowFrequencyRdnet, string highFrequencyRdnet);
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXVALIN.Statics.IxvalinAdapter
+{
+    public enum FlybarType
+    {
+        Default
+    }
+}

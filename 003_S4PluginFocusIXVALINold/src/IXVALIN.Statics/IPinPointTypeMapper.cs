@@ -1,0 +1,11 @@
+using IXVALIN.Statics.PluginAdapter;
+using IXVALIN.Statics.IxvalinAdapter;
+using IXVALIN.Utils;
+
+namespace IXVALIN.Statics
+{
+    internal interface IPinPointTypeMapper
+    {
+        PinPointType? GetPinPointType(string frameTypeId, string pinPointId);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace IXVALIN.Statics.Utils
+{
+    internal interface IKillableTask<T>
+    {
+        Task<T> Task { get; }
+        void Kill();
+    }
+}

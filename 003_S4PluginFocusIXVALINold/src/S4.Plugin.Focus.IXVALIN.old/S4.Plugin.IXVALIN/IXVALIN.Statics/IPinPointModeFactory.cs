@@ -1,0 +1,7 @@
+namespace IXVALIN.Statics.PluginAdapter
+{
+    internal interface IPinPointModeFactory
+    {
+        IPinpointModeWithInjection Create();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace IXVALIN.Statics.Utils
+{
+    internal interface ISynchronizationContext
+    {
+        TaskScheduler Scheduler { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXVALIN.Statics.IxvalinAdapter
+{
+    internal enum PickupConfiguration
+    {
+		Single = 0,
+        Dual = 1
+    }
+}

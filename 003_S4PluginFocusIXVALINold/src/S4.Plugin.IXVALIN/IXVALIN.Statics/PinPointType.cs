@@ -1,0 +1,8 @@
+namespace IXVALIN.Statics.IxvalinAdapter
+{
+    public enum PinPointType
+    {   
+        First,
+        Last
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXVALIN.Statics.IxvalinAdapter
+{
+    internal enum Position
+    {
+        Default
+    }
+}
