@@ -26,7 +26,7 @@ namespace IXVALIN.Statics.PluginAdapter
 
         public event Action BoxTypesChanged;
 
-        public Utils.MayBe<string> FrameType { get; private set; }
+        public MayBe<string> FrameType { get; private set; }
 
         public event Action FrameTypeChanged;
 

@@ -42,10 +42,10 @@ namespace IXVALIN.Statics.IxvalinAdapter
                 boxTypes.Count(),
                 boxTypes.Select(ConvertBoxType).ToArray(),
                 splayAngles.ToArray(),
-                numberOfFlybars: 1,
-                verticalAngle: verticalAngle,
-                config: confHalf,
-                loadsafetyFactor: 1.0);
+                flybar_type: 1,
+                flybar_tilt_angle: verticalAngle,
+                number_pickup_points: confHalf,
+                position_under_flybar: 1.0);
 
             return new StaticCalculationResult(result);
         }
@@ -74,7 +74,7 @@ namespace IXVALIN.Statics.IxvalinAdapter
                 case BoxType.TTL55:
                     return "TTL55-A";
                 case BoxType.TTL55GF:
-                    return "TTL55GF(kart)";
+                    return "KART55";
                 default:
                     throw new Exception("Unknown boxtype!");
             }
