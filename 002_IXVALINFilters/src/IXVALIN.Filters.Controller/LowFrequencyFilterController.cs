@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using IXVALIN.Filters.Gui.Interfaces;
 using IXVALIN.Filters.Model;
+using FilterSetTypes = IXVALIN.Filters.Model.FilterSetTypes;
 using IXVALIN.Filters.Operations;
 using S4.Plugin.UndoHistory;
 

@@ -2,6 +2,7 @@ using System;
 using IXVALIN.Filters.Filter;
 using IXVALIN.Filters.Gui.Interfaces;
 using IXVALIN.Filters.Model;
+using FilterSetTypes = IXVALIN.Filters.Model.FilterSetTypes;
 using IXVALIN.Filters.Operations;
 using S4.Plugin.UndoHistory;
 

@@ -5,5 +5,6 @@ namespace IXVALIN.Filters.Controller
     internal interface IBoxFilterController : IDisposable
     {
         object View { get; }
+        void SetVisible(bool visible);
     }
 }

@@ -6,5 +6,6 @@ namespace IXVALIN.Filters.Filter
     {
         IEnumerable<DisplayFilter> LowFrequencyFilters { get; }
         IEnumerable<DisplayFilter> HighFrequencyFilters { get; }
+        IEnumerable<DisplayFilter> SubFrequencyFilters { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace IXVALIN.Filters.Filter
     {
         FilterConverterResult ConvertFilterDisplayNameToDisplayFilter(string filterGllInternalName);
         string ConvertRdnetDisplayNamesToGllInternalName(string lowFrequencyRdNet, string highFrequencyRdnet);
+        string ConvertSubFilterNameToGllInternalName(string subRDNetFiltername);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using S4.Plugin.LineArrayMechanics;
 
 namespace IXVALIN.Filters.Model
 {
@@ -7,6 +8,10 @@ namespace IXVALIN.Filters.Model
 	{
 		IFilterSetType FilterSetType { get; }
 		IFilter LowFrequencyFilter { get; }
+		IFilter SubFrequencyFilter { get; }
+		ILineArrayMechanics LineArrayMechanics { get; }
+		bool IsSub(int boxid);
+		bool HasSub();
 		IReadOnlyList<IFilter> HighFrequencyFilters { get; }
 		void AppendHighFrequencyFilters(IEnumerable<IFilter> valuesToAppend);
 		void RemoveLastHighFrequencyFilters(int numberOfValuesToRemove);

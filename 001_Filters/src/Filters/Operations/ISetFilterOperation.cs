@@ -2,6 +2,6 @@ namespace IXVALIN.Filters.Operations
 {
     internal interface ISetFilterOperation
     {
-        void SetFilter(int boxIndex, string lowFrequencyRdnet, string highFrequencyRdnet);
+        void SetFilter(int boxIndex, string lowFrequencyRdnet, string highFrequencyRdnet, bool sub = false);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows;
 
 namespace IXVALIN.Filters.Gui.Interfaces
 {
@@ -18,6 +19,8 @@ namespace IXVALIN.Filters.Gui.Interfaces
 
 		IEnumerable<string> AvailableFiltersRdnet { set; get; }
 		IEnumerable<string> AvailableFiltersLocal { set; get; }
+
+		Visibility Visible { set; get; }
 
 		event Action SelectedFilterRdnetChanged;
 		event Action SelectedFilterLocalChanged;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Windows;
 
 namespace IXVALIN.Filters.Gui.Interfaces
 {
@@ -15,6 +16,8 @@ namespace IXVALIN.Filters.Gui.Interfaces
 		ObservableCollection<IFilterView> HighFrequencyFilterViews { get; }
 
 		void InsertLowFrequencyFilterView(object lowFrequencyFilterView);
+		void InsertSubFrequencyFilterView(object subFrequencyFilterView);
+		Visibility SubwooferFilterVisible { set; get; }
 		void AppendHighFrequencyFilterViews(IEnumerable<object> highFrequencyFilterViews);
 		void RemoveHighFrequencyFilterViews(int numberOfViewsToRemove);
 

@@ -134,7 +134,8 @@ namespace IXVALIN.Filters.Controller
         {
             IBoxFilterController boxFilterController = _boxFilterControllerFactory.Create(highFrequencyFilterModel, _model.FilterSetType);
             _boxFilterControllers.Add(boxFilterController);
-            _view.AppendHighFrequencyFilterViews(boxFilterController.View);
+            boxFilterController.SetVisible(_model.IsSub(_boxFilterControllers.Count - 1) == false);
+            _view.AppendHighFrequencyFilterViews(new[] { boxFilterController.View });
         }
 
         private void CreateLowFrequencyFilterController()

@@ -1,0 +1,9 @@
+using System;
+
+namespace IXVALIN.Filters.Controller
+{
+    internal interface ISubFrequencyFilterController : IDisposable
+    {
+        object View { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXVALIN.Filters.Operations
+{
+    internal interface IChangeSubFrequencyFilterOperation
+    {
+        void Execute(string newSubFrequencyRdnetDisplayName);
+    }
+}
