@@ -132,6 +132,19 @@ namespace IXVALIN.Tests
         }
 
         [Fact]
+        public void CalculationThatFailsEndsInTheUnknownFrameOrBoxTypeInfo()
+        {
+            var host = new StaticsHostModels("Flybar", DualPinpoints, "HDL30-A", "HDL28-A", "HDL30-A", "HDL28-A", "HDL30-A");
+            var plugin = new StaticCalculationPluginComposer();
+            host.InjectInto(plugin);
+
+            var message = host.WaitForResult(plugin.GetModel<INotifications>()).Single();
+
+            Assert.Equal(Severity.Info, message.Severity);
+            Assert.Equal(Resources.UnknownFrameOrBoxType, message.Message);
+        }
+
+        [Fact]
         public void StackedArrayOrArrayOfOneBoxGetsNoMessage()
         {
             var host = new StaticsHostModels("Flybar", DualPinpoints, "HDL30-A", "HDL30-A");

@@ -30,6 +30,25 @@ namespace IXVALIN.Tests
             Assert.Equal(0, single.w_imposs_pos_auto);
         }
 
+        [Fact]
+        public void RearLinkAndPinAreCheckedWithTheRearStrengthAndDiameters()
+        {
+            const int hdl30Row = 15;
+            var weakFrontLink = new WelviRaViewModel();
+            weakFrontLink.Model.PVGR[hdl30Row, 0] = 200;
+            var hollowRearPin = new WelviRaViewModel();
+            hollowRearPin.Model.PVGR[hdl30Row, 13] = 4;
+
+            var plain = SafetyFactorOfFourHdl30(_engine);
+            Assert.Equal(plain, SafetyFactorOfFourHdl30(weakFrontLink));
+            Assert.True(SafetyFactorOfFourHdl30(hollowRearPin) < plain);
+        }
+
+        private static double SafetyFactorOfFourHdl30(WelviRaViewModel engine)
+        {
+            return engine.ArraySolve(4, Enumerable.Repeat("HDL30-A", 4).ToArray(), new[] { 0.0, 1, 2, 3 }, 1, 0, 2, 1).Safety_Factor;
+        }
+
         [Theory]
         [InlineData("HDL30-A", 1, 3, 1, 0, 4, "2-B-F")]
         [InlineData("HDL28-A", 1, 3, 1, 0, 13, "2-B-F")]
@@ -72,6 +91,8 @@ namespace IXVALIN.Tests
             Assert.Equal(4, result.DIST.Length);
             Assert.Equal(Math.Sqrt(Math.Pow(8 - 0.35, 2) + Math.Pow(12, 2)), result.DIST[0], 9);
             Assert.Equal(40, result.x_int_2[0]);
+            Assert.Equal(8 - 0.35 - new[] { 2.0, 5, 9 }.Sum(l => 0.3 / Math.Cos(l * Math.PI / 180)) - 0.15 * Math.Cos(9 * Math.PI / 180),
+                result.H_last_mod, 9);
         }
 
         [Fact]

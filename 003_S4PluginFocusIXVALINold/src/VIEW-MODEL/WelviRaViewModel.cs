@@ -846,8 +846,8 @@ namespace WelviRa.ViewModel
                 D_PIN_AE[i] = pin_dae[i];
                 D_PIN_AI[i] = pin_dai[i];
                 RP02A_PIN[i] = pin_rp02[i];
-                D_PIN_PE[i + 1] = pin_dae[i];
-                D_PIN_PI[i + 1] = pin_dai[i];
+                D_PIN_PE[i + 1] = pin_dpe[i];
+                D_PIN_PI[i + 1] = pin_dpi[i];
                 RP02P_PIN[i + 1] = pin_rp02[i];
             }
             D_VGR_AE[0] = flybar_data[22];
@@ -914,7 +914,7 @@ namespace WelviRa.ViewModel
             double[] cap_vgr_p = new double[array_n_tot_devices];
             for (int i = 0; i < array_n_tot_devices - 1; i++) cap_vgr_a[i] = 0.7 * vgr_rp02a[i + 1] * 3.141592653589793 *
                 (Math.Pow(vgr_dae[i + 1], 2) / 4) * vgr_ka[i + 1] * 3 / 4;
-            for (int i = 0; i < array_n_tot_devices; i++) cap_vgr_p[i] = 0.7 * vgr_rp02a[i] * 3.141592653589793 *
+            for (int i = 0; i < array_n_tot_devices; i++) cap_vgr_p[i] = 0.7 * vgr_rp02p[i] * 3.141592653589793 *
                 (Math.Pow(vgr_dpe[i], 2) / 4) * vgr_kp[i] * 3 / 4;
 
             double[] sf_vgr_p = new double[array_n_tot_devices];
@@ -1587,7 +1587,7 @@ namespace WelviRa.ViewModel
                 /*Ciclo per il calcolo dell'altezza*/
                 teta_sum += splay[i];
                 teta_sum_rad = DegreeToRadian(teta_sum);
-                for (int j = 1; j <= i; j++) Y_int_1[i] = Y_int_1[i - 1] - (h_cassa / Math.Cos(DegreeToRadian(teta_sum_rad)));
+                for (int j = 1; j <= i; j++) Y_int_1[i] = Y_int_1[i - 1] - (h_cassa / Math.Cos(teta_sum_rad));
 
                 /*Calcolo altezza del cassa; attenzione che h è poco più della metà dell'altezza reale della cassa*/
                 H_tot[i] = Y_int_1[i];

@@ -40,6 +40,10 @@ namespace IXVALIN.Statics.Utils
                     {
                         Thread.ResetAbort();
                     }
+                    catch (Exception exception)
+                    {
+                        lock (_lock) _taskCompletionSource.TrySetException(exception);
+                    }
                 });
             _thread.Start();
         }

@@ -154,6 +154,12 @@ namespace IXVALIN.Statics
         private void SetResultMessages(Task<StaticCalculationResult> task, Mode mode)
         {
             if (task.IsCanceled) return;
+            if (task.IsFaulted)
+            {
+                ShowUnknownFrameOrBoxTypeInfoMessage();
+                return;
+            }
+
             _items.Clear();
 
             var resultSF = Math.Round(task.Result.LowestSf, 2);
