@@ -118,6 +118,7 @@ namespace IXVALIN.Filters.Controller
 
         public void Dispose()
         {
+            _model.HighFrequencyFiltersCountChanged -= UpdateAfterBoxCountChange;
             _lowFrequencyFilterController.Dispose();
             foreach (IBoxFilterController boxFilterController in _boxFilterControllers)
             {

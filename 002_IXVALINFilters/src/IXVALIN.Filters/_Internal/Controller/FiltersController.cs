@@ -61,6 +61,8 @@ namespace IXVALIN.Filters.Controller
 
         public void Dispose()
         {
+            _model.LineArrayMechanics.ElementsChanged -= BoxTypesUpdate;
+            _model.HighFrequencyFiltersCountChanged -= UpdateAfterBoxCountChange;
             _lowFrequencyFilterController.Dispose();
             _subFrequencyFilterController.Dispose();
 
