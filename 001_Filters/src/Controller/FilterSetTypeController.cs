@@ -49,6 +49,7 @@ namespace IXVALIN.Filters.Controller
         public void Dispose()
         {
             _model.FilterSetType.TypeChanged -= UpdateViewFromModel;
+            _view.ActiveFilterSetChanged -= UpdateModelFromView;
         }
     }
 }

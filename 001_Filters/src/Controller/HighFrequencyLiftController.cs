@@ -48,6 +48,8 @@ namespace IXVALIN.Filters.Controller
             _model.HighFrequencyLiftCounterChanged -= UpdateLiftCounterModelToView;
             _model.HighFrequencyFiltersLiftStateChanged -= UpdateLiftButtonEnabledState;
             _model.FilterSetType.TypeChanged -= UpdateLiftButtonEnabledState;
+            _filtersView.HighFrequencyLiftDownRequested -= DecreaseFilters;
+            _filtersView.HighFrequencyLiftUpRequested -= IncreaseFilters;
         }
         
         private void UpdateLiftCounterModelToView()

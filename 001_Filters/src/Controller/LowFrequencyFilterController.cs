@@ -47,6 +47,8 @@ namespace IXVALIN.Filters.Controller
         {
             _filterSetTypeModel.TypeChanged -= UpdateViewAfterActiveFilterSetChanged;
             _lowFrequencyFilterModel.RdnetDisplayNameChanged -= UpdateViewAfterRdnetDisplayNameChanged;
+            _view.SelectedFilterRdnetChanged -= UpdateAfterSelectedRdnetChanged;
+            _view.SelectedFilterLocalChanged -= UpdateAfterSelectedLocalChanged;
         }
 
         private void UpdateViewAfterActiveFilterSetChanged()

@@ -42,6 +42,8 @@ namespace IXVALIN.Filters.Controller
             _model.LowFrequencyLiftCounterChanged -= UpdateLiftCounterModelToView;
             _model.LowFrequencyFilter.RdnetDisplayNameChanged -= UpdateLiftButtonEnabledState;
             _model.FilterSetType.TypeChanged -= TryUpdateLiftButtonEnabledState;
+            _filtersView.LowFrequencyLiftDownRequested -= ChangeFilterToPrevious;
+            _filtersView.LowFrequencyLiftUpRequested -= ChangeFilterToNext;
         }
 
         private void UpdateLiftCounterModelToView()

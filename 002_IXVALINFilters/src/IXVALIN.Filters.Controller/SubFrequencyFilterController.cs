@@ -55,6 +55,8 @@ namespace IXVALIN.Filters.Controller
 		{
 			_filterSetTypeModel.TypeChanged -= UpdateViewAfterActiveFilterSetChanged;
 			_subFrequencyFilterModel.RdnetDisplayNameChanged -= UpdateViewAfterRdnetDisplayNameChanged;
+			_view.SelectedFilterRdnetChanged -= UpdateAfterSelectedRdnetChanged;
+			_view.SelectedFilterLocalChanged -= UpdateAfterSelectedLocalChanged;
 		}
 		#endregion
 

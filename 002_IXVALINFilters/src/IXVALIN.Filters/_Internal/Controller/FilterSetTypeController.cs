@@ -33,6 +33,7 @@ namespace IXVALIN.Filters.Controller
         public void Dispose()
         {
             _model.FilterSetType.TypeChanged -= UpdateViewFromModel;
+            _view.ActiveFilterSetChanged -= UpdateModelFromView;
         }
 
         private void UpdateViewFromModel()

@@ -53,6 +53,8 @@ namespace IXVALIN.Filters.Controller
         {
             _filterSetTypeModel.TypeChanged          -= UpdateViewAfterActiveFilterSetChanged;
             _highFrequencyFilterModel.RdnetDisplayNameChanged -= UpdateViewAfterRdnetDisplayNameChanged;
+            _view.SelectedFilterRdnetChanged -= UpdateAfterSelectedRdnetChanged;
+            _view.SelectedFilterLocalChanged -= UpdateModelAfterSelectedLocalChanged;
         }
 
         private void UpdateViewAfterActiveFilterSetChanged()
