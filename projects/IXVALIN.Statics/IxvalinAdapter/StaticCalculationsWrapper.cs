@@ -35,7 +35,7 @@ namespace IXVALIN.Statics.IxvalinAdapter
                 throw new ArgumentException("First box position not supported yet.");
             }
 
-            var confHalf = pickupPointConfig == PickupConfiguration.Single ? 1 : 2;
+            var numberOfPickupPoints = pickupPointConfig == PickupConfiguration.Single ? 1 : 2;
             var model = new WelviRaViewModel();
 
             var result = model.ArraySolve(
@@ -44,7 +44,7 @@ namespace IXVALIN.Statics.IxvalinAdapter
                 splayAngles.ToArray(),
                 flybar_type: 1,
                 flybar_tilt_angle: verticalAngle,
-                number_pickup_points: confHalf,
+                number_pickup_points: numberOfPickupPoints,
                 position_under_flybar: 1.0);
 
             return new StaticCalculationResult(result);

@@ -10,7 +10,7 @@ namespace WelviRa.ViewModel
     {
         private DataSource model;
 
-        private MidpointRounding TYPE = MidpointRounding.AwayFromZero;
+        private MidpointRounding rounding = MidpointRounding.AwayFromZero;
 
         
         /*------------------------------------------------------------------------------
@@ -143,7 +143,6 @@ namespace WelviRa.ViewModel
                 for (int j = 0; j < 9; j++) CC_m[i, j] = CC[input_interface.M[i] - 1, j];
             }
 
-            var flybar_model = (double)flybar_type;
             /* Estrazione della matrice di configurazione flybar */
             double[,] CF = model.CF;
             double[,] OUTPUT_CF = new double[2, 29];
@@ -251,7 +250,7 @@ namespace WelviRa.ViewModel
                     /* Assegnazione d */
                     dev_d[k + tmp] = CC_m[i, 1];
                     /* Assegnazione pe */
-                    dev_pe[k + tmp] = CC_m[i, 2] * 3.141592653589793 / 180;
+                    dev_pe[k + tmp] = CC_m[i, 2] * Math.PI / 180;
                     /* Assegnazione csDB */
                     dev_h[k + tmp] = CC_m[i, 3];
                     /* Assegnazione csDBTAB */
@@ -277,7 +276,7 @@ namespace WelviRa.ViewModel
                 for (int j = 0; j <= i; j++) ang_sum += w_in_splay[j];
                 dev_ang[i] = ang_sum; /* Output parameter */
 
-                ang_rad = dev_ang[i] * 3.141592653589793 / 180;
+                ang_rad = dev_ang[i] * Math.PI / 180;
                 dev_step_x[i] = dev_h[i] * Math.Sin(ang_rad);
                 dev_step_y[i] = dev_h[i] * Math.Cos(ang_rad);
             }
@@ -296,16 +295,14 @@ namespace WelviRa.ViewModel
                 {
                     for (int j = 0; j < i; j++)
                     {
-                        double temp2 = dev_step_x[j];
-                        double temp3 = dev_step_y[j];
                         /* Somma cumulativa */
-                        somma1sen = somma1sen + temp2;
+                        somma1sen = somma1sen + dev_step_x[j];
                         /* Somma cumulativa */
-                        somma1cos = somma1cos + temp3;
+                        somma1cos = somma1cos + dev_step_y[j];
                     }
                 }
-                dev_x[i] = dev_d[i] * Math.Cos(dev_pe[i] - dev_splay_sum[i] * 3.141592653589793 / 180) + somma1sen; /* Output parameter */
-                dev_y[i] = dev_d[i] * Math.Sin(dev_pe[i] - dev_splay_sum[i] * 3.141592653589793 / 180) + somma1cos; /* Output parameter */
+                dev_x[i] = dev_d[i] * Math.Cos(dev_pe[i] - dev_splay_sum[i] * Math.PI / 180) + somma1sen; /* Output parameter */
+                dev_y[i] = dev_d[i] * Math.Sin(dev_pe[i] - dev_splay_sum[i] * Math.PI / 180) + somma1cos; /* Output parameter */
             }
 
             /* CALCOLO DEL CENTRO di GRAVITA' DELLE CASSE */
@@ -328,27 +325,27 @@ namespace WelviRa.ViewModel
             /* Estrazione dei dati del flybar */
             double flybar_sel = 0;
             double[] flybar_data = new double[29];
-            int some_c = 0;
-            while (some_c == 0)
+            int flybar_state = 0;
+            while (flybar_state == 0)
             {
-                some_c = 0;
-                flybar_sel = flybar_model;
+                flybar_state = 0;
+                flybar_sel = flybar_type;
                 if (flybar_sel == 1 || flybar_sel == 2)
                 {
                     for (int j = 0; j < 29; j++) flybar_data[j] = OUTPUT_CF[(int)flybar_sel - 1, j];
-                    some_c = 2;
+                    flybar_state = 2;
 
                     /* RAIL */
                     if (flybar_data[8] != 0)
                     {
-                        some_c = 1;
-                        while (some_c == 1)
+                        flybar_state = 1;
+                        while (flybar_state == 1)
                         {
                             /* Controllo direzione - multi direction flybar */
-                            if (opt_s_under_fly == 1) some_c = 2;
+                            if (opt_s_under_fly == 1) flybar_state = 2;
                             if (opt_s_under_fly == 2)
                             {
-                                some_c = 2;
+                                flybar_state = 2;
                                 flybar_data[9] = flybar_data[9] + flybar_data[8];
                             }
                         }
@@ -358,7 +355,7 @@ namespace WelviRa.ViewModel
 
             /* CALCOLO DEL CENTRO di GRAVITA' TOTALE */
             double dist_cg = Math.Sqrt(Math.Pow(SAG, 2) + Math.Pow(AG, 2));
-            double ang_cg = Math.Atan(SAG / AG) + flybar_data[13] * 3.141592653589793 / 180;
+            double ang_cg = Math.Atan(SAG / AG) + flybar_data[13] * Math.PI / 180;
             double x_cg_fly = dist_cg * Math.Sin(ang_cg);
             double y_cg_fly = dist_cg * Math.Cos(ang_cg);
             double X_TOT = x_cg_fly + flybar_data[9];
@@ -370,7 +367,7 @@ namespace WelviRa.ViewModel
 
             /* CALCOLO PESO TOTALE CASSE + FLYBAR */
             double TotalLoad = som1 + flybar_data[0];
-            double cg_proj = SAG_TOT + AG_TOT * Math.Tan(w_in_seUp_App * 3.141592653589793 / 180);
+            double cg_proj = SAG_TOT + AG_TOT * Math.Tan(w_in_seUp_App * Math.PI / 180);
 
             double n_holes = flybar_data[1] * flybar_data[2];
             if (flybar_data[2] == 2)
@@ -385,29 +382,29 @@ namespace WelviRa.ViewModel
                 double hole_step = flybar_data[3] / flybar_data[2];
                 if (cg_proj < 0)
                 {
-                    config = (int)Math.Round(cg_proj / hole_step, TYPE);
+                    config = (int)Math.Round(cg_proj / hole_step, rounding);
                     PuntoApp = 0;
                 }
                 else
                 {
-                    config = (int)Math.Round(cg_proj / hole_step + 1, TYPE);
-                    if (flybar_data[5] == 0) PuntoApp = Math.Round(config / flybar_data[2], TYPE);
+                    config = (int)Math.Round(cg_proj / hole_step + 1, rounding);
+                    if (flybar_data[5] == 0) PuntoApp = Math.Round(config / flybar_data[2], rounding);
                     else
                     {
                         double hole_center = (flybar_data[5] - 1) * flybar_data[3] + flybar_data[4] / 2 - flybar_data[9];
                         double hole_min = hole_center - flybar_data[4] / 2 - flybar_data[9];
                         double hole_max = hole_center + flybar_data[4] / 2 + flybar_data[9];
-                        if (cg_proj < hole_min) PuntoApp = Math.Round(config / flybar_data[2], TYPE);
+                        if (cg_proj < hole_min) PuntoApp = Math.Round(config / flybar_data[2], rounding);
                         else if (cg_proj < hole_center)
                         {
-                            config = (int)Math.Round((flybar_data[5] - 1) * flybar_data[2], TYPE);
-                            PuntoApp = Math.Round(config / flybar_data[2], TYPE);
+                            config = (int)Math.Round((flybar_data[5] - 1) * flybar_data[2], rounding);
+                            PuntoApp = Math.Round(config / flybar_data[2], rounding);
                         }
-                        else if (cg_proj < hole_max) config = (int)Math.Round((flybar_data[5] - 1) * flybar_data[2] + 1, TYPE);
+                        else if (cg_proj < hole_max) config = (int)Math.Round((flybar_data[5] - 1) * flybar_data[2] + 1, rounding);
                         else if (cg_proj != 0)
                         {
-                            config = (int)Math.Round((cg_proj - hole_max) / hole_step + (flybar_data[5] - 1) * flybar_data[2] + 1, TYPE);
-                            PuntoApp = Math.Round((config + 2) / flybar_data[2], TYPE);
+                            config = (int)Math.Round((cg_proj - hole_max) / hole_step + (flybar_data[5] - 1) * flybar_data[2] + 1, rounding);
+                            PuntoApp = Math.Round((config + 2) / flybar_data[2], rounding);
                         }
                     }
                     if (config >= 0 && config <= n_holes + 1)
@@ -442,7 +439,7 @@ namespace WelviRa.ViewModel
                 for (int k = 0; k < i; k++) tmp += N[k];
                 for (int k = 0; k < N[i]; k++)
                 {
-                    dev_ang_vgr[k + tmp] = CC_m[i, 5] * 3.141592653589793 / 180;
+                    dev_ang_vgr[k + tmp] = CC_m[i, 5] * Math.PI / 180;
                     dev_arm[k + tmp] = CC_m[i, 4];
                     dev_pos_a[k + tmp] = CC_m[i, 6];
                     dev_pos_b[k + tmp] = CC_m[i, 7];
@@ -451,9 +448,9 @@ namespace WelviRa.ViewModel
 
             /* Angoli assoluti delle casse */
             double[] ang_abs_rad = new double[array_n_tot_devices];
-            ang_abs_rad[0] = 1.5707963267948966 - w_in_seUp_App * 3.141592653589793 / 180;
-            for (int i = 1; i < array_n_tot_devices; i++) ang_abs_rad[i] = ang_abs_rad[i - 1] - w_in_splay[i] * 3.141592653589793 / 180;
-            for (int i = 0; i < array_n_tot_devices; i++) ang_abs_rad[i] = ang_abs_rad[i] - dev_ang_off[i] * 3.141592653589793 / 180;
+            ang_abs_rad[0] = Math.PI / 2 - w_in_seUp_App * Math.PI / 180;
+            for (int i = 1; i < array_n_tot_devices; i++) ang_abs_rad[i] = ang_abs_rad[i - 1] - w_in_splay[i] * Math.PI / 180;
+            for (int i = 0; i < array_n_tot_devices; i++) ang_abs_rad[i] = ang_abs_rad[i] - dev_ang_off[i] * Math.PI / 180;
             double[] ang_abs_rad_rev = ang_abs_rad.Reverse().ToArray();
 
             double[] link_pos = new double[array_n_tot_devices];
@@ -474,19 +471,19 @@ namespace WelviRa.ViewModel
             splay_rad[0] = w_in_seUp_App;
             for (int i = 1; i < array_n_tot_devices; i++) splay_rad[i] = w_in_splay[i];
             double[] splay_rev = splay_rad.Reverse().ToArray();
-            for (int i = 0; i < splay_rad.Length; i++) splay_rad[i] *= 0.017453292519943295;
+            for (int i = 0; i < splay_rad.Length; i++) splay_rad[i] *= Math.PI / 180;
 
             double[] pe_rev = dev_pe.Reverse().ToArray();
             double[] pe_corr = new double[array_n_tot_devices];
             for (int i = 0; i < array_n_tot_devices; i++)
             {
-                pe_corr[i] = pe_rev[i] * 180 / 3.141592653589793;
+                pe_corr[i] = pe_rev[i] * 180 / Math.PI;
                 for (int j = i; j < array_n_tot_devices; j++)
                 {
                     pe_corr[i] = pe_corr[i] - splay_rev[j];
                 }
             }
-            for (int i = 0; i < pe_corr.Length; i++) pe_corr[i] *= 0.017453292519943295;
+            for (int i = 0; i < pe_corr.Length; i++) pe_corr[i] *= Math.PI / 180;
 
             double[] d_rev = dev_d.Reverse().ToArray();
             double[] arm_rev = new double[array_n_tot_devices];
@@ -614,8 +611,8 @@ namespace WelviRa.ViewModel
                     pin_dai[k + tmp] = PVGR_m[i, 11];
                     pin_dpe[k + tmp] = PVGR_m[i, 12];
                     pin_dpi[k + tmp] = PVGR_m[i, 13];
-                    pin_area_a[k + tmp] = 3.141592653589793 * (Math.Pow(pin_dae[k + tmp], 2) - Math.Pow(pin_dai[k + tmp], 2)) / 4;
-                    pin_area_p[k + tmp] = 3.141592653589793 * (Math.Pow(pin_dpe[k + tmp], 2) - Math.Pow(pin_dpi[k + tmp], 2)) / 4;
+                    pin_area_a[k + tmp] = Math.PI * (Math.Pow(pin_dae[k + tmp], 2) - Math.Pow(pin_dai[k + tmp], 2)) / 4;
+                    pin_area_p[k + tmp] = Math.PI * (Math.Pow(pin_dpe[k + tmp], 2) - Math.Pow(pin_dpi[k + tmp], 2)) / 4;
                 }
             }
 
@@ -912,9 +909,9 @@ namespace WelviRa.ViewModel
             /* Coefficiente di sicurezza VGR */
             double[] cap_vgr_a = new double[array_n_tot_devices - 1];
             double[] cap_vgr_p = new double[array_n_tot_devices];
-            for (int i = 0; i < array_n_tot_devices - 1; i++) cap_vgr_a[i] = 0.7 * vgr_rp02a[i + 1] * 3.141592653589793 *
+            for (int i = 0; i < array_n_tot_devices - 1; i++) cap_vgr_a[i] = 0.7 * vgr_rp02a[i + 1] * Math.PI *
                 (Math.Pow(vgr_dae[i + 1], 2) / 4) * vgr_ka[i + 1] * 3 / 4;
-            for (int i = 0; i < array_n_tot_devices; i++) cap_vgr_p[i] = 0.7 * vgr_rp02p[i] * 3.141592653589793 *
+            for (int i = 0; i < array_n_tot_devices; i++) cap_vgr_p[i] = 0.7 * vgr_rp02p[i] * Math.PI *
                 (Math.Pow(vgr_dpe[i], 2) / 4) * vgr_kp[i] * 3 / 4;
 
             double[] sf_vgr_p = new double[array_n_tot_devices];
@@ -989,10 +986,10 @@ namespace WelviRa.ViewModel
             double M_fly_1 = M_fly / 2 * 1.3;
             double M_fly_2 = 0.75 * M_fly;
             double M_fly_max = Math.Max(M_fly_1, M_fly_2);
-            double write_res_V = w_sfk_m[12] * Math.Abs(F_b[0]) / w_sfk_m[16] + Math.Abs(M_fly_max) / (w_sfk_m[15] * w_sfk_m[17] *
+            double stress_V = w_sfk_m[12] * Math.Abs(F_b[0]) / w_sfk_m[16] + Math.Abs(M_fly_max) / (w_sfk_m[15] * w_sfk_m[17] *
                 (1 - w_sfk_m[14] * Math.Abs(F_b[0]) / w_sfk_m[13]));
-            double write_res_H = Math.Abs(F_b[0]) / w_sfk_m[16] + Math.Abs(M_fly) / w_sfk_m[17];
-            double write_res_O = Math.Abs(F_b[0]) / w_sfk_m[16] + Math.Abs(F_a[0] * link_arm[0]) / w_sfk_m[17];
+            double stress_H = Math.Abs(F_b[0]) / w_sfk_m[16] + Math.Abs(M_fly) / w_sfk_m[17];
+            double stress_O = Math.Abs(F_b[0]) / w_sfk_m[16] + Math.Abs(F_a[0] * link_arm[0]) / w_sfk_m[17];
             double fly_pin_1 = Math.Sqrt(Math.Pow(F_b[0], 2) + Math.Pow(F_a[0], 2)) / (w_sfk_m[7] * w_sfk_m[4]);
             double fly_pin_2 = F_a[0] * link_ratio[0] / (w_sfk_m[7] * w_sfk_m[5]);
             double fly_pin_3 = Math.Sqrt(Math.Pow(F_b[0], 2) + Math.Pow((link_ratio[0] - 1) * F_a[0], 2)) / (w_sfk_m[7] * w_sfk_m[6]);
@@ -1000,8 +997,8 @@ namespace WelviRa.ViewModel
             double fly_res_2 = Math.Abs(w_sfk_m[9] / Math.Sqrt(Math.Pow(F_b[0], 2) + Math.Pow(F_a[0], 2)));
             double fly_res_3 = Math.Abs(w_sfk_m[0] * w_sfk_m[7] * w_sfk_m[2] / F_a[0]);
             double fly_res_4 = Math.Abs(w_sfk_m[0] * w_sfk_m[7] * w_sfk_m[3] / (F_a[0] * link_ratio[0]));
-            double fly_res_5 = Math.Abs(w_sfk_m[0] / Math.Max(write_res_V, write_res_H));
-            double fly_res_6 = Math.Abs(w_sfk_m[0] / write_res_O);
+            double fly_res_5 = Math.Abs(w_sfk_m[0] / Math.Max(stress_V, stress_H));
+            double fly_res_6 = Math.Abs(w_sfk_m[0] / stress_O);
             double fly_res_7 = Math.Abs(w_sfk_m[10] / Math.Sqrt(Math.Pow(F_b[0], 2) + Math.Pow(F_a[0] * (link_ratio[0] - 1), 2)));
             double fly_res_8 = Math.Abs(w_sfk_m[11] / Math.Sqrt(Math.Pow(F_b[0], 2) + Math.Pow(F_a[0] * (link_ratio[0] - 1), 2)));
             double fly_pin_res_1 = w_sfk_m[0] * 2.45 / fly_pin_1;
@@ -1055,7 +1052,7 @@ namespace WelviRa.ViewModel
             double[] sac_res_2 = new double[array_n_tot_devices];
             for (int i = 0; i < array_n_tot_devices; i++) sac_res_2[i] = sac_c0[i] * sac_c5[i] * sac_c2[i] * Math.Min(sac_c18[i], sac_c19[i]) / Math.Abs(F_a[i]);
             double[] sac_res_3 = new double[array_n_tot_devices];
-            for (int i = 0; i < array_n_tot_devices - 1; i++) sac_res_3[i] = 0.5249999999999999 * sac_c20[i] / sac_load_tot[i];
+            for (int i = 0; i < array_n_tot_devices - 1; i++) sac_res_3[i] = 0.7 * 0.75 * sac_c20[i] / sac_load_tot[i];
             double[] sac_res_4 = new double[array_n_tot_devices];
             for (int i = 0; i < array_n_tot_devices - 1; i++) sac_res_4[i] = Math.Abs(Math.Min(sac_c10[i], sac_c11[i]) / (F_a[i + 1] * link_ratio[i + 1]));
             double[] sac_res_5 = new double[array_n_tot_devices];
@@ -1355,13 +1352,13 @@ namespace WelviRa.ViewModel
 
             result.teta1_deg = RadianToDegree(teta);
             int first_digit = 1;
-            result.teta1_deg = System.Math.Round(Math.Pow(10, first_digit) * result.teta1_deg, TYPE) / Math.Pow(10, first_digit);
+            result.teta1_deg = Math.Round(Math.Pow(10, first_digit) * result.teta1_deg, rounding) / Math.Pow(10, first_digit);
 
             double teta2 = Math.Atan((h_cluster - h_flybar - h_cassa / 2 - (n_moduli - 1) * h_cassa - platea[1].Y) / platea[1].X);
             double teta2_deg = RadianToDegree(teta2);
             first_digit = 1;
-            teta2_deg = System.Math.Round(Math.Pow(10, first_digit) * teta2_deg, TYPE) / Math.Pow(10, first_digit);
-            double teta_tot = System.Math.Round(teta2_deg - result.teta1_deg, TYPE);
+            teta2_deg = Math.Round(Math.Pow(10, first_digit) * teta2_deg, rounding) / Math.Pow(10, first_digit);
+            double teta_tot = Math.Round(teta2_deg - result.teta1_deg, rounding);
 
             result.max_dist = CalcMaxDist(platea, h_cassa, h_flybar, h_cluster);
             double teta3 = Math.Sqrt(Math.Pow(platea[1].X, 2) + Math.Pow((h_cluster - (h_flybar + h_cassa * (n_moduli - 1) + h_cassa / 2)) - platea[1].Y, 2));
@@ -1380,24 +1377,24 @@ namespace WelviRa.ViewModel
             // calcolo gli altri splay in una serie geometrica di ragione tolleranza tattica
             for (int i = 2; i < n_moduli; i++)
             {
-                result.splay[i] = prima_splay * Math.Pow(tolleranza_tattica, ((double)i) / ((int)(n_moduli - 1)));
+                result.splay[i] = prima_splay * Math.Pow(tolleranza_tattica, (double)i / (n_moduli - 1));
                 somma_splay_prima_correzione += result.splay[i];
             }
-            double imangen_teta_erica = (somma_splay_prima_correzione / teta_tot) * 100;
+            double splay_coverage_perc = (somma_splay_prima_correzione / teta_tot) * 100;
             int n_iter = 1;
-            while (imangen_teta_erica < 100 || imangen_teta_erica > 100)
+            while (splay_coverage_perc < 100 || splay_coverage_perc > 100)
             {
                 double somma_splay_post_correzione = 0;
                 for (int i = 1; i < n_moduli; i++)
                 {
-                    if (result.splay[i] / (imangen_teta_erica / 100) > max_splay)
+                    if (result.splay[i] / (splay_coverage_perc / 100) > max_splay)
                     {
                         result.splay[i] = max_splay;
                         somma_splay_post_correzione = somma_splay_post_correzione + result.splay[i];
                     }
                     else
                     {
-                        result.splay[i] = result.splay[i] / (imangen_teta_erica / 100);
+                        result.splay[i] = result.splay[i] / (splay_coverage_perc / 100);
                         somma_splay_post_correzione = somma_splay_post_correzione + result.splay[i];
                     }
                 }
@@ -1412,13 +1409,13 @@ namespace WelviRa.ViewModel
                     somma_Hx = somma_Hx + h_cassa * Math.Cos(ang_verif_rad);
                     somma_Hp = somma_Hp + h_cassa * Math.Sin(ang_verif_rad);
                 }
-                double verifiche_teta2 = System.Math.Asin((Math.Abs(somma_Hp) + Math.Abs(platea[1].X)) / Math.Sqrt(Math.Pow(Math.Abs(somma_Hp) + Math.Abs(platea[1].X), 2) + Math.Pow(h_cluster - somma_Hx - platea[1].Y, 2)));
+                double verifiche_teta2 = Math.Asin((Math.Abs(somma_Hp) + Math.Abs(platea[1].X)) / Math.Sqrt(Math.Pow(Math.Abs(somma_Hp) + Math.Abs(platea[1].X), 2) + Math.Pow(h_cluster - somma_Hx - platea[1].Y, 2)));
                 double verifiche_teta2_deg = RadianToDegree(verifiche_teta2);
-                verifiche_teta2_deg = System.Math.Round(Math.Pow(10, first_digit) * verifiche_teta2_deg, TYPE) / Math.Pow(10, first_digit);
+                verifiche_teta2_deg = Math.Round(Math.Pow(10, first_digit) * verifiche_teta2_deg, rounding) / Math.Pow(10, first_digit);
 
                 teta2_deg = 90 - verifiche_teta2_deg;
                 teta_tot = teta2_deg - result.teta1_deg;
-                imangen_teta_erica = (somma_splay_post_correzione / teta_tot) * 100;
+                splay_coverage_perc = (somma_splay_post_correzione / teta_tot) * 100;
                 n_iter++;
                 if (n_iter == 50) break;
             }
@@ -1513,34 +1510,34 @@ namespace WelviRa.ViewModel
         private double[] AirAbsorption_Comp_v4(double Temp_deg, double hr, double s, int fs = 48000)
         {
             /* Inizializzazione */
-            double[] TERZO = new double[fs / 2 - 1];
-            for (int j = 0; j < fs / 2 - 1; j++) TERZO[j] = j + 1;
+            double[] freq = new double[fs / 2 - 1];
+            for (int j = 0; j < fs / 2 - 1; j++) freq[j] = j + 1;
 
-            double variable1 = 101.325;
-            double variable2 = 293.15;
-            double variable3 = 273.16;
-            double variable4 = variable3 + Temp_deg;
-            double variable5 = variable1 * Math.Pow(10, (-6.8346 * Math.Pow(variable3 / variable4, 1.261) + 4.6251));
+            double p_ref = 101.325;
+            double T_ref = 293.15;
+            double T_01 = 273.16;
+            double T_abs = T_01 + Temp_deg;
+            double p_sat = p_ref * Math.Pow(10, (-6.8346 * Math.Pow(T_01 / T_abs, 1.261) + 4.6251));
 
             /* service variable.  */
-            double hr1 = hr * (variable5 / variable1);
+            double h_molar = hr * (p_sat / p_ref);
 
-            double variable6 = Math.Pow(variable4 / variable2, -0.5) * (9 + 280 * hr1 * Math.Exp(-4.17 * (Math.Pow(variable4 / variable2, -1 / 3.0) - 1)));
-            double variable7 = 24 + 40400 * hr1 * ((0.02 + hr1) / (0.391 + hr1));
+            double fr_N = Math.Pow(T_abs / T_ref, -0.5) * (9 + 280 * h_molar * Math.Exp(-4.17 * (Math.Pow(T_abs / T_ref, -1 / 3.0) - 1)));
+            double fr_O = 24 + 40400 * h_molar * ((0.02 + h_molar) / (0.391 + h_molar));
 
             /* Inizializzazione */
-            double[] variableVector_1 = new double[fs / 2 - 1];
-            double[] variableVector_2 = new double[fs / 2 - 1];
-            double[] variableVector_3 = new double[fs / 2 - 1];
+            double[] rel_N = new double[fs / 2 - 1];
+            double[] rel_sum = new double[fs / 2 - 1];
+            double[] alpha = new double[fs / 2 - 1];
             double[] output = new double[fs / 2 - 1];
             /* Ciclo per il calcolo */
             for (int j = 0; j < fs / 2 - 1; j++)
             {
-                variableVector_1[j] = 0.1068 * Math.Exp(-3352.0 / variable4) * Math.Pow(variable6 + Math.Pow(TERZO[j], 2) / variable6, -1);
-                variableVector_2[j] = Math.Pow(variable4 / variable2, -2.5) * (0.01275 * Math.Exp(-2239.1 / variable4) * Math.Pow(variable7 + Math.Pow(TERZO[j], 2) / variable7, -1) + variableVector_1[j]);
-                variableVector_3[j] = 8.686 * Math.Pow(TERZO[j], 2) * (1.84 * Math.Pow(10, -11) * Math.Pow(variable4 / variable2, 0.5) + variableVector_2[j]);
+                rel_N[j] = 0.1068 * Math.Exp(-3352.0 / T_abs) * Math.Pow(fr_N + Math.Pow(freq[j], 2) / fr_N, -1);
+                rel_sum[j] = Math.Pow(T_abs / T_ref, -2.5) * (0.01275 * Math.Exp(-2239.1 / T_abs) * Math.Pow(fr_O + Math.Pow(freq[j], 2) / fr_O, -1) + rel_N[j]);
+                alpha[j] = 8.686 * Math.Pow(freq[j], 2) * (1.84 * Math.Pow(10, -11) * Math.Pow(T_abs / T_ref, 0.5) + rel_sum[j]);
                 /* attenuation at distance s [m] */
-                output[j] = variableVector_3[j] * s;
+                output[j] = alpha[j] * s;
             }
 
             return output;
