@@ -84,9 +84,7 @@ namespace IXVALIN.Filters {
 			if (_filtersController == null) {
 				throw new InvalidOperationException(CreateMissingModelInjectMessage());
 			}
-			var data = new PersistentData(_model);
-
-			return data as T;
+			return new PersistentData(_model) as T;
 		}
 
 		/// <summary>

@@ -93,25 +93,19 @@ namespace IXVALIN.Filters {
 		private readonly IModel _model;
 
 		private static byte[] SerializeStrings(object source) {
-			byte[] serializedStrings;
 			using (var stream = new MemoryStream()) {
 				var formatter = new BinaryFormatter();
 				formatter.Serialize(stream, source);
 				stream.Flush();
-				serializedStrings = stream.ToArray();
+				return stream.ToArray();
 			}
-
-			return serializedStrings;
 		}
 
 		private static object DeserializeStrings(byte[] buffer) {
-			object obj;
 			using (var stream = new MemoryStream(buffer)) {
 				var formatter = new BinaryFormatter { Binder = new StringListBinder() };
-				obj = formatter.Deserialize(stream);
+				return formatter.Deserialize(stream);
 			}
-
-			return obj;
 		}
 
 		/// <summary>

@@ -41,11 +41,11 @@ namespace IXVALIN.Filters.Filter
             }
 
             _lowFrequencyFilters = lowFrequencyFiltersByRdnetDisplayName.Values
-                .OrderBy( l => l.DisplayNameRdnet, new MyComparer() )
+                .OrderBy( l => l.DisplayNameRdnet, new NumericDisplayNameComparer() )
                 .Reverse()
                 .ToList();
             _highFrequencyFilters = highFrequencyFiltersByRdnetDisplayName.Values
-                .OrderBy( l => l.DisplayNameRdnet, new MyComparer() )
+                .OrderBy( l => l.DisplayNameRdnet, new NumericDisplayNameComparer() )
                 .ToList();
         }
 
@@ -53,7 +53,7 @@ namespace IXVALIN.Filters.Filter
         public IEnumerable<DisplayFilter> HighFrequencyFilters { get { return _highFrequencyFilters; } }
 
 
-        private class MyComparer: IComparer<string>
+        private class NumericDisplayNameComparer: IComparer<string>
         {
             public int Compare( string x, string y )
             {

@@ -33,7 +33,7 @@ namespace IXVALIN.Filters.Operations
             if (value == Model.FilterSetTypes.Local)
             {
                 var lowFrequencyFilterWasChanged = ReplaceLowFrequencyFilterIfNecessary();
-                var highFrequencyFiltersWereChanged = ReplaceHighFrequencyFiltersWereNecessary();
+                var highFrequencyFiltersWereChanged = ReplaceHighFrequencyFiltersWhereNecessary();
                 if (lowFrequencyFilterWasChanged || highFrequencyFiltersWereChanged)
                     SetFilterTransferFunctionsIntoFocusVirtualDspFilterStage();
             }
@@ -60,7 +60,7 @@ namespace IXVALIN.Filters.Operations
             return true;
         }
 
-        private bool ReplaceHighFrequencyFiltersWereNecessary()
+        private bool ReplaceHighFrequencyFiltersWhereNecessary()
         {
             var indicesToReplace = IndicesOfHighFrequencyFiltersThatMustBeChanged();
             foreach (var i in indicesToReplace)

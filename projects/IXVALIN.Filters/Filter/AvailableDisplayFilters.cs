@@ -58,13 +58,13 @@ namespace IXVALIN.Filters.Filter
 
                 }
             }
-            _lowFrequencyFilters = lowFrequencyFiltersDict.Values.OrderBy(l => l.DisplayNameRdnet, new MyComparer()).Reverse().ToList();
-            _highFrequencyFilters = highFrequencyFiltersDict.Values.OrderBy(l => l.DisplayNameRdnet, new MyComparer()).ToList();
+            _lowFrequencyFilters = lowFrequencyFiltersDict.Values.OrderBy(l => l.DisplayNameRdnet, new NumericDisplayNameComparer()).Reverse().ToList();
+            _highFrequencyFilters = highFrequencyFiltersDict.Values.OrderBy(l => l.DisplayNameRdnet, new NumericDisplayNameComparer()).ToList();
             _subFrequencyFilters = subFrequencyFiltersDict.Values.ToList();
 
         }
 
-        private class MyComparer : IComparer<string>
+        private class NumericDisplayNameComparer : IComparer<string>
         {
 
             public int Compare(string x, string y)

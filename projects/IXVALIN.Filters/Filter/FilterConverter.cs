@@ -36,16 +36,16 @@ namespace IXVALIN.Filters.Filter
                 throw new ArgumentException(string.Format(FilterDisplayNameFormatErrorText, filterGllInternalName));
             }
 
-            var haveComplexLFLocalString = strings[2].Split(new[] { SET }, StringSplitOptions.None);
+            var lowFrequencyLocalParts = strings[2].Split(new[] { SET }, StringSplitOptions.None);
 
-            var lowFrequencyFilter = haveComplexLFLocalString.Count() == 2
-                                         ? new DisplayFilter(strings[1], null, haveComplexLFLocalString[1])
+            var lowFrequencyFilter = lowFrequencyLocalParts.Count() == 2
+                                         ? new DisplayFilter(strings[1], null, lowFrequencyLocalParts[1])
                                          : new DisplayFilter(strings[1], strings[2], null);
 
-            var haveComplexHFLocalString = strings[4].Split(new[] { SET }, StringSplitOptions.None);
+            var highFrequencyLocalParts = strings[4].Split(new[] { SET }, StringSplitOptions.None);
 
-            var highFrequencyFilter = haveComplexHFLocalString.Count() == 2
-                                          ? new DisplayFilter(strings[3], null, haveComplexHFLocalString[1])
+            var highFrequencyFilter = highFrequencyLocalParts.Count() == 2
+                                          ? new DisplayFilter(strings[3], null, highFrequencyLocalParts[1])
                                           : new DisplayFilter(strings[3], strings[4], null);
 
             return new FilterConverterResult(lowFrequencyFilter, highFrequencyFilter);
@@ -58,7 +58,7 @@ namespace IXVALIN.Filters.Filter
 
         public string ConvertSubFilterNameToGllInternalName(string subRDNetFiltername)
         {
-            return $"LF{subRDNetFiltername}_HF{"-"}";
+            return $"LF{subRDNetFiltername}_HF-";
         }
     }
 }

@@ -5,12 +5,12 @@ namespace IXVALIN.Filters.Model
     public static class BoxConstants
     {
         public static List<string> SubLabels;
-        private static string FlyBarRegex;
-        public static System.Text.RegularExpressions.Regex FlyBarRegobj;
+        private static string FlyBarPattern;
+        public static System.Text.RegularExpressions.Regex FlyBarRegex;
 
         static BoxConstants()
         {
-            BoxConstants.FlyBarRegex = ".*(flybar|stack|ground).*";
+            BoxConstants.FlyBarPattern = ".*(flybar|stack|ground).*";
             BoxConstants.SubLabels = new List<string>();
 
             // Navncode (HDL35-AS, HDL36-AS, HDL38-AS)
@@ -19,8 +19,8 @@ namespace IXVALIN.Filters.Model
             BoxConstants.SubLabels.Add("HDL38-AS");
 
             // We use regex so the flybars can have more info before and after "flybar" 
-            BoxConstants.FlyBarRegobj = new System.Text.RegularExpressions.Regex(
-                BoxConstants.FlyBarRegex,
+            BoxConstants.FlyBarRegex = new System.Text.RegularExpressions.Regex(
+                BoxConstants.FlyBarPattern,
                 System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         }
     }

@@ -33,13 +33,13 @@ namespace IXVALIN.Filters.Model
         {
             get
             {
-                List<IElement> lam = new List<IElement>();
+                List<IElement> modules = new List<IElement>();
                 foreach (var element in LineArrayMechanics.Elements)
                 {
-                    if (!BoxConstants.FlyBarRegobj.IsMatch(element.TypeId))
-                        lam.Add(element);
+                    if (!BoxConstants.FlyBarRegex.IsMatch(element.TypeId))
+                        modules.Add(element);
                 }
-                return lam;
+                return modules;
             }
         }
 

@@ -34,7 +34,7 @@ namespace IXVALIN.Filters.Operations {
 			_model.FilterSetType.Type = value;
 			if (value == FilterSetTypes.Local) {
 				bool lowFrequencyFilterModified = ReplaceLowFrequencyFilterIfNecessary();
-				bool highFrequencyFilterModified = ReplaceHighFrequencyFiltersWereNecessary();
+				bool highFrequencyFilterModified = ReplaceHighFrequencyFiltersWhereNecessary();
 				if (lowFrequencyFilterModified || highFrequencyFilterModified) {
 					SetFilterTransferFunctionsIntoFocusVirtualDspFilterStage();
 				}
@@ -60,7 +60,7 @@ namespace IXVALIN.Filters.Operations {
 			return true;
 		}
 
-		private bool ReplaceHighFrequencyFiltersWereNecessary() {
+		private bool ReplaceHighFrequencyFiltersWhereNecessary() {
 			var highFrequencyFiltersToBeChangedIndices = IndicesOfHighFrequencyFiltersThatMustBeChanged();
 			foreach (var index in highFrequencyFiltersToBeChangedIndices) {
 				var filterToReplaceWith =
