@@ -49,8 +49,7 @@ namespace IXVALIN.Utils
         {
             var real = op1.Real * op2.Real - op1.Imag * op2.Imag;
             var imag = op1.Real * op2.Imag + op1.Imag * op2.Real + op1.Imag.CrossProduct(op2.Imag);
-            var quaternion = new Quaternion(real, imag);
-            return quaternion;
+            return new Quaternion(real, imag);
         }
         
         public static Quaternion operator * (Quaternion op1, double op2)

@@ -9,9 +9,9 @@ namespace IXVALIN.Utils
             _rotation = q.Normal();
         }
         
-        public Vector3 GetTransformedVector(Vector3 rot)
+        public Vector3 GetTransformedVector(Vector3 vector)
         {
-            var q = new Quaternion(0, rot);
+            var q = new Quaternion(0, vector);
             q = _rotation * q * _rotation.Conjugate;
             return q.Imag;
         }
