@@ -14,7 +14,7 @@ namespace IXVALIN.Utils
       {
          if (!_byKey.ContainsKey(item.Key))
             return false;
-         if (!_byValue.ContainsKey(item.Value))
+         if (!Contains(item))
             return false;
          RemoveByKey(item.Key);
          return true;
@@ -61,6 +61,8 @@ namespace IXVALIN.Utils
          {
             if(_byKey.ContainsKey(key))
             {
+               if(_byValue.ContainsKey(value) && !_byValue[value].Equals(key))
+                  throw new ArgumentException("Duplicate value.");
                _byValue.Remove(_byKey[key]);
                _byKey[key] = value;
                _byValue.Add(value, key);
