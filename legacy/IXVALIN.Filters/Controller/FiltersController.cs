@@ -65,6 +65,10 @@ namespace IXVALIN.Filters.Controller
             if (viewCount > modelCount)
             {
                 _view.RemoveHighFrequencyFilterViews(viewCount - modelCount);
+                foreach (IBoxFilterController boxFilterController in _boxFilterControllers.Skip(modelCount))
+                {
+                    boxFilterController.Dispose();
+                }
                 _boxFilterControllers.RemoveRange(modelCount, viewCount - modelCount);
             }
         }

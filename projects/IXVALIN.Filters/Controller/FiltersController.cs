@@ -120,6 +120,10 @@ namespace IXVALIN.Filters.Controller
             if (viewCount > filterCount)
             {
                 _view.RemoveHighFrequencyFilterViews(viewCount - filterCount);
+                foreach (var boxFilterController in _boxFilterControllers.Skip(filterCount))
+                {
+                    boxFilterController.Dispose();
+                }
                 _boxFilterControllers.RemoveRange(filterCount, viewCount - filterCount);
             }
         }
