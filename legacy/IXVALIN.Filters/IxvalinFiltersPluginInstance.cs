@@ -93,7 +93,8 @@ namespace IXVALIN.Filters
             var neededModel1 = (_systemDefinitionFilterData == null ? "ISystemDefinitionFilterData, " : "");
             var neededModel2 = (_outputChannelsAccess == null ? "IOutputChannelsAccess, " : "");
             var neededModel3 = (_outputFilterAccess == null ? "IOutputFilterAccess" : "");
-            return "Controller cannot be created because not all models were injected first! The following models were not injected: " + neededModel1 + neededModel2 + neededModel3;
+            var neededModel4 = (_undoHistory == null ? "IUndoHistory, " : "");
+            return "Controller cannot be created because not all models were injected first! The following models were not injected: " + neededModel1 + neededModel2 + neededModel4 + neededModel3;
         }
     }
 }

@@ -153,11 +153,14 @@ namespace IXVALIN.Filters {
 			string missingSystemDefinitionFilterData =
 				_systemDefinitionFilterData == null ? "ISystemDefinitionFilterData, " : "";
 			string missingOutputChannelsAccess = _outputChannelsAccess == null ? "IOutputChannelsAccess, " : "";
+			string missingUndoHistory = _undoHistory == null ? "IUndoHistory, " : "";
+			string missingLineArrayMechanics = _lineArrayMechanics == null ? "ILineArrayMechanics, " : "";
 			string missingOutputFilterAccess = _outputFilterAccess == null ? "IOutputFilterAccess" : "";
 
 			return "Controller cannot be created because not all models were injected first! " +
 			       "The following models were not injected: " +
-			       missingSystemDefinitionFilterData + missingOutputChannelsAccess + missingOutputFilterAccess;
+			       missingSystemDefinitionFilterData + missingOutputChannelsAccess + missingUndoHistory + missingLineArrayMechanics +
+			       missingOutputFilterAccess;
 		}
 
 		#endregion

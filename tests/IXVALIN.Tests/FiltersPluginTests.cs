@@ -31,6 +31,13 @@ namespace IXVALIN.Tests
             Assert.EndsWith("The following models were not injected: IOutputChannelsAccess, IOutputFilterAccess", error.Message);
             Assert.Throws<InvalidOperationException>(() => plugin.GetModel<IPersistentData>());
             Assert.Throws<NotSupportedException>(() => plugin.GetModel<ILineArrayMechanics>());
+
+            var withoutHostModels = new IxvalinFiltersPluginInstance();
+            withoutHostModels.InjectModel<ISystemDefinitionFilterData>(host.FilterData);
+            withoutHostModels.InjectModel<IOutputChannelsAccess>(host.Channels);
+            withoutHostModels.InjectModel<IOutputFilterAccess>(host.OutputFilters);
+            error = Assert.Throws<InvalidOperationException>(() => withoutHostModels.CreateController<ISecondaryPropertiesController>());
+            Assert.Contains("The following models were not injected: IUndoHistory, ILineArrayMechanics", error.Message);
         }
 
         [Fact]
