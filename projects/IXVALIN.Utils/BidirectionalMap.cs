@@ -12,8 +12,6 @@ namespace IXVALIN.Utils
       
       public bool Remove(KeyValuePair<TKey, TValue> item)
       {
-         if (!_byKey.ContainsKey(item.Key))
-            return false;
          if (!Contains(item))
             return false;
          RemoveByKey(item.Key);
